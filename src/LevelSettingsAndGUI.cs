@@ -31,6 +31,7 @@ public class LevelSettingsAndGUI : MonoBehaviour
 		// of those set timeScale to 0.
 		Time.timeScale = 1;
 		GlobalVariables.IsPlayerDead = false;
+		GlobalVariables.IsFailOrCompleteShow = false;
 		// The stored sound flag is 0 or 1, so it maps directly onto the listener volume. A missing
 		// key reads as 0, which means muted.
 		AudioListener.volume = PlayerPrefs.GetInt("Sound");
@@ -132,7 +133,7 @@ public class LevelSettingsAndGUI : MonoBehaviour
 	{
 		Time.timeScale = 1;
 		AdsManager.SharedObject().HideBanner();
-		// Reloads the current scene. Start then resets timeScale and the dead flag.
+		// Reloads the current scene. Start then resets timeScale and the dead and fail flags.
 		Application.LoadLevel(Application.loadedLevel);
 	}
 	public void OnMenu()

@@ -82,14 +82,14 @@ public class ShopUIController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // On first launch there is no Sound key. GetInt then returns 0, which would show the muted
-        // icons, but ChekSound corrects this later.
+        // On first launch there is no Sound key, so the sound-on icons show until ChekSound stores
+        // the flag.
         if (!PlayerPrefs.HasKey("Sound"))
         {
             SoundOn.SetActive(true);
             SoundOff.SetActive(false);
         }
-        if (PlayerPrefs.GetInt("Sound") == 0)
+        else if (PlayerPrefs.GetInt("Sound") == 0)
         {
             SoundOn.SetActive(false);
             SoundOff.SetActive(true);
@@ -323,7 +323,7 @@ public class ShopUIController : MonoBehaviour
             PlayerPrefs.SetInt("Car1Play", 0);
             PlayerPrefs.SetInt("Car2Play", 1);
             PlayerPrefs.SetInt("Car3Play", 0);
-            CanvasShop.SetActive(true);
+            CanvasShop.SetActive(false);
             CanvasModes.SetActive(true);
             CanvasOfShop = false;
             CanvasOfModes = true;
@@ -337,7 +337,7 @@ public class ShopUIController : MonoBehaviour
             PlayerPrefs.SetInt("Car1Play", 0);
             PlayerPrefs.SetInt("Car2Play", 0);
             PlayerPrefs.SetInt("Car3Play", 1);
-            CanvasShop.SetActive(true);
+            CanvasShop.SetActive(false);
             CanvasModes.SetActive(true);
             CanvasOfShop = false;
             CanvasOfModes = true;
@@ -519,6 +519,7 @@ public class ShopUIController : MonoBehaviour
             Next.SetActive(true);
             Buy.SetActive(false);
             PlayerScore = PlayerScore - 20000;
+            AdditionalCarControls.Score_User = PlayerScore;
             PlayerPrefs.SetInt("Score", PlayerScore);
             Score.text = PlayerPrefs.GetInt("Score").ToString();
             NotEnoughCashToBuy.SetActive(false);
@@ -530,6 +531,7 @@ public class ShopUIController : MonoBehaviour
             Next.SetActive(true);
             Buy.SetActive(false);
             PlayerScore = PlayerScore - 50000;
+            AdditionalCarControls.Score_User = PlayerScore;
             GlobalVariables.Lock2Active = false;
             PlayerPrefs.SetInt("Score", PlayerScore);
             Score.text = PlayerPrefs.GetInt("Score").ToString();
