@@ -234,7 +234,7 @@ namespace UnityEngine
         public static float deltaTime;
     }
 
-    public enum KeyCode { None, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
