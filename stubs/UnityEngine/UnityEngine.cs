@@ -109,7 +109,7 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
         public Animation animation => GetComponent<Animation>();
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => transform.Chain().All(t => t.gameObject.activeSelf);
         public void SetActive(bool value) => activeSelf = value;
         public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
@@ -162,7 +162,7 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Transform parent;
-        public Transform root => parent == null ? this : parent.root;
+        public Transform root => Chain().Last();
         internal IEnumerable<Transform> Chain() { for (var t = this; t != null; t = t.parent) yield return t; }
     }
 
@@ -190,7 +190,7 @@ namespace UnityEngine
     public class AudioListener : Behaviour { public static float volume = 1; }
     public class AnimationClip : Object { }
     public class AnimationState { public WrapMode wrapMode; }
-    public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
+    public enum WrapMode { PingPong }
 
     public class Animation : Behaviour
     {
