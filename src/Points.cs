@@ -11,8 +11,9 @@ public class Points : MonoBehaviour
     {
         int p = points;
         points = 0;
-        // Repeated calls inside the 3 s window return 0.
-        Invoke("ResetPoints", 3f);
+        // Repeated calls inside the 3 s window return 0 and leave the pending reset as it is.
+        if (p > 0)
+            Invoke("ResetPoints", 3f);
         return p;
     }
     void ResetPoints()

@@ -391,6 +391,9 @@ public class ShopUIController : MonoBehaviour
         {
             LastCar.gameObject.SetActive(true);
             NextCar.gameObject.SetActive(true);
+            Car1Accelration.gameObject.SetActive(false);
+            Car1Braking.gameObject.SetActive(false);
+            Car1Handling.gameObject.SetActive(false);
             Car2Accelration.gameObject.SetActive(true);
             Car2Braking.gameObject.SetActive(true);
             Car2Handling.gameObject.SetActive(true);

@@ -32,24 +32,24 @@ public class SpawnTrafficNew : MonoBehaviour
     void Update()
     {
         // Distance is measured from a fixed start point on the road.
+        float LastDistance = DistanceCovered;
         DistanceCovered = Vector3.Distance(new Vector3(8.2f, 0, 14.0f), transform.position);
-        // Beyond 2000 units this first branch always matches, so the later branches never run.
-        // TotalTraffic then rises by 1 every frame.
-        if (DistanceCovered / 1000 > 2)
+        // Each branch runs once, in the frame that passes its mark of 2, 4, 10 or 12 thousand units.
+        if (DistanceCovered / 1000 > 2 && LastDistance / 1000 <= 2)
         {
             TotalTraffic = TotalTraffic + 1;
         }
-        else if (DistanceCovered / 1000 > 4)
+        else if (DistanceCovered / 1000 > 4 && LastDistance / 1000 <= 4)
         {
             TotalTraffic = TotalTraffic + 1;
             Spawningtime -= 1;
         }
-        else if (DistanceCovered / 1000 > 10)
+        else if (DistanceCovered / 1000 > 10 && LastDistance / 1000 <= 10)
         {
             TotalTraffic = TotalTraffic + 3;
             Spawningtime -= 1;
         }
-        else if (DistanceCovered / 1000 > 12)
+        else if (DistanceCovered / 1000 > 12 && LastDistance / 1000 <= 12)
         {
             TotalTraffic = TotalTraffic + 2;
             Spawningtime -= 1;

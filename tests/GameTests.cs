@@ -237,6 +237,11 @@ public class GameTests
         Assert.Equal(0, PlayerPrefs.GetInt("Car3Play"));
         Showing(true, "CanvasShop");
         Showing(false, "CanvasModes");
+        PlayerPrefs.SetInt("Car3Purchased", 1);
+        Player.Click("GoForward");
+        Assert.Equal(1, PlayerPrefs.GetInt("Car3Play"));
+        Showing(true, "CanvasModes");
+        Showing(false, "CanvasShop");
     }
 
     [Theory]
@@ -310,7 +315,7 @@ public class GameTests
     }
 
     [Fact]
-    public void AboveSpeed30AWaveOfFourCarsAppearsInTheFourLanes()
+    public void AboveSpeed30AWaveOfFourCarsAppearsInTheFourLanesAndPast2000UnitsOneMore()
     {
         Level();
         Car.rigidbody.velocity = new Vector3(0, 0, 30);
@@ -320,6 +325,9 @@ public class GameTests
         var z = Car.transform.position.z - 40f / 30;
         Assert.Equal(new[] { (-3f, 200f), (4f, 150f), (12f, 250f), (20f, 300f) },
             Traffic().Select(t => (t.transform.position.x, MathF.Round(t.transform.position.z - z))));
+        Car.transform.position = new Vector3(8.2f, 0, 2100);
+        Engine.Run(12);
+        Assert.Equal(8, Traffic().Length);
     }
 
     [Fact]
@@ -427,6 +435,9 @@ public class GameTests
         Player.Meet(Car, tag, "OnTriggerEnter");
         Assert.Equal(5010, PlayerPrefs.GetInt("Score"));
         Engine.Run(0.1f);
+        Player.Meet(Car, tag, "OnTriggerEnter");
+        Assert.Equal(5020, PlayerPrefs.GetInt("Score"));
+        Engine.Run(2.9f);
         Player.Meet(Car, tag, "OnTriggerEnter");
         Assert.Equal(5020, PlayerPrefs.GetInt("Score"));
         Player.Click("OnMenu");
