@@ -130,8 +130,8 @@ public class ShopUIController : MonoBehaviour
         PlayerScore = PlayerPrefs.GetInt("Score");
         Score.text = PlayerPrefs.GetInt("Score").ToString();
 
-        // -1 stops the screen from dimming while the menu is open.
-        Screen.sleepTimeout = -1;
+        // The screen does not dim while the menu is open.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         PlayClicked = false;
         BackClicked = false;
     }

@@ -24,7 +24,7 @@ public class SpawnTrafficNew : MonoBehaviour
             TotalTraffic = 4;
             Spawningtime = 4;
         }
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         // Spawningtime is 4 s whenever any mode flag is set. Otherwise it stays at 0 and the first
         // wave is scheduled immediately.
         Invoke("VehivleInstantiate", Spawningtime);

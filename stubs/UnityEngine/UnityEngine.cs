@@ -292,6 +292,7 @@ namespace UnityEngine
     }
 
     public static class Screen { public static int sleepTimeout; }
+    public sealed class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Random
     {
